@@ -1,0 +1,42 @@
+using System;
+using Autodesk.Http;
+using Autodesk.Http.Reflection;
+
+namespace Autodesk.C4R.Model.Client.DataContracts
+{
+    /// <summary>
+    /// Same fields as CompleteModelHistoryDto plus Code and Message, so change both together.
+    /// ParentTimelineVersion is nullable.
+    /// </summary>
+    public class RestoreToTimelineVersionModelResponse : ModelRestResponse
+    {
+        /// <summary>
+        ///Episode data transform
+        /// </summary>
+        public int TimelineVersion { get; set; }
+        /// <summary>
+        /// Parent timeline version of the model
+        /// </summary>
+        public int? ParentTimelineVersion { get; set; }
+        /// <summary>
+        /// Operation of the model
+        /// </summary>
+        public int Operation { get; set; }
+        /// <summary>
+        /// User originator that triggered the episode creation
+        /// </summary>
+        public string UserName { get; set; }
+        /// <summary>
+        /// User ssoId originator that triggered the episode creation 
+        /// </summary>
+        public string SSOUserId { get; set; }
+        /// <summary>
+        /// When the episode was created
+        /// </summary>
+        public DateTime Time { get; set; }
+        /// <summary>
+        /// Informational test as desired by the user
+        /// </summary>
+        public string Comment { get; set; }
+    }
+}
