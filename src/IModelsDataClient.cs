@@ -9,6 +9,8 @@ namespace Autodesk.C4R.Model.Client
 {
     /// <summary>
     ///     Model API client.
+    ///     Operations on whole models; every token defaults to none, so calls cannot be cancelled
+    ///     unless one is passed.
     /// </summary>
     public interface IModelsDataClient : IRestClient
     {
@@ -32,6 +34,9 @@ namespace Autodesk.C4R.Model.Client
         /// Update an existing Model.
         /// Changes occur at time of revit save, making this interesting.
         /// </summary>
+        /// <remarks>
+        /// request.ModelId is read from request.Model, so Model must be set first.
+        /// </remarks>
         Task<UpdateModelResponse> UpdateModelAsync(UpdateModelRequest request,
             CancellationToken token = default);
         
@@ -44,6 +49,6 @@ namespace Autodesk.C4R.Model.Client
         /// <summary>
         /// Get models within a C4R project that have been exchanged via the ModelExchange service. Typically invoked by the C4R service.
         /// </summary>
-        Task<GetInternalModelsResponse> GetAllInternalModelsAsync(GetInternalModelsRequest request, CancellationToken token);
+        Task<GetInternalModelsResponse> GetAllInternalModelsAsync(GetInternalModelsRequest request, CancellationToken token = default);
     }
 }
