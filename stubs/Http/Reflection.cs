@@ -181,8 +181,9 @@ namespace Autodesk.Http.Reflection
             // A query pair whose value is null is left out.
             var query = (route.QueryTemplate ?? string.Empty).Split('&', StringSplitOptions.RemoveEmptyEntries)
                 .Select(pair => Fill(pair, request, out var missing) is var filled && !missing ? filled : null)
-                .Where(pair => pair != null);
-            var message = new HttpRequestMessage(route.Method, new Uri(options.BaseAddress, uri + (query.Any() ? "?" + string.Join("&", query) : string.Empty)));
+                .Where(pair => pair != null)
+                .ToList();
+            var message = new HttpRequestMessage(route.Method, new Uri(options.BaseAddress, uri + (query.Count > 0 ? "?" + string.Join("&", query) : string.Empty)));
 
             var properties = request.GetType().GetProperties();
             foreach (var property in properties)
