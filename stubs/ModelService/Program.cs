@@ -299,11 +299,7 @@ namespace ModelService
                 return Json(new CheckoutWorksetsResponse
                 {
                     ElementInformation = new Dictionary<int, CombinedElementInfo>(),
-                    WorksetInformation = free.ToDictionary(w => w.WorksetId, w => new CombinedWorksetInfo
-                    {
-                        OwnedWorkset = new OwnedWorkset { WorksetId = w.WorksetId, Owner = me },
-                        ActiveWorkset = new ActiveWorkset { WorksetId = w.WorksetId }
-                    }),
+                    WorksetInformation = free.ToDictionary(w => w.WorksetId, stored.Combined),
                     Users = state.UsersWithIds(worksets.Select(w => w.Owner).Append(me))
                 });
             });
@@ -327,11 +323,7 @@ namespace ModelService
                 return Json(new RelinquishWorksetsResponse
                 {
                     ElementInformation = stored.Elements.Values.Where(e => keep.Contains(e.ElementId)).ToDictionary(e => e.ElementId, stored.Combined),
-                    WorksetInformation = worksets.ToDictionary(w => w.WorksetId, w => new CombinedWorksetInfo
-                    {
-                        OwnedWorkset = new OwnedWorkset { WorksetId = w.WorksetId, Owner = w.Owner },
-                        ActiveWorkset = new ActiveWorkset { WorksetId = w.WorksetId }
-                    }),
+                    WorksetInformation = worksets.ToDictionary(w => w.WorksetId, stored.Combined),
                     Users = state.UsersWithIds(new[] { me }),
                     UpdatedRequests = new List<EditingRequest>(),
                     DeletedRequests = new List<Guid>()
@@ -400,9 +392,9 @@ namespace ModelService
         private static async Task<T> Body<T>(HttpContext context)
             => JsonConvert.DeserializeObject<T>(await new StreamReader(context.Request.Body).ReadToEndAsync());
 
-        private static IResult Json(object value) => Results.Content(JsonConvert.SerializeObject(value), "application/json", Encoding.UTF8);
+        private static IResult Json(object value, int status = StatusCodes.Status200OK)
+            => Results.Content(JsonConvert.SerializeObject(value), "application/json", Encoding.UTF8, status);
 
-        private static IResult Error(int status, string code, string message)
-            => Results.Content(JsonConvert.SerializeObject(new ModelRestResponse { Code = code, Message = message }), "application/json", Encoding.UTF8, status);
+        private static IResult Error(int status, string code, string message) => Json(new ModelRestResponse { Code = code, Message = message }, status);
     }
 }

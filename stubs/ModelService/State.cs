@@ -115,6 +115,12 @@ namespace ModelService
             ActiveElement = new ActiveElement { ElementId = element.ElementId, WorksetId = element.WorksetId, ModelVersion = LatestVersion }
         };
 
+        public CombinedWorksetInfo Combined(OwnedWorkset workset) => new CombinedWorksetInfo
+        {
+            OwnedWorkset = new OwnedWorkset { WorksetId = workset.WorksetId, Owner = workset.Owner },
+            ActiveWorkset = new ActiveWorkset { WorksetId = workset.WorksetId }
+        };
+
         public static OwnedElement Copy(OwnedElement element)
             => new OwnedElement { ElementId = element.ElementId, WorksetId = element.WorksetId, Owner = element.Owner };
 
