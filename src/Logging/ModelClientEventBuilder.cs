@@ -41,7 +41,8 @@ namespace Autodesk.C4R.Model.Client.Logging
 
             var data = new Dictionary<string, object>
             {
-                { HttpLoggingFields.StartTime, DateTime.UtcNow },
+                // The event is built once the call has ended, so a known duration is taken back off.
+                { HttpLoggingFields.StartTime, DateTime.UtcNow.AddMilliseconds(-Math.Max(durationInMilliseconds, 0)) },
                 { HttpLoggingFields.Method, httpRequestMessage.Method?.Method},
                 { HttpLoggingFields.Url, httpRequestMessage.RequestUri },
                 { HttpLoggingFields.RequestHeaders, ToHeadersString(HeadersToMap(httpRequestMessage.Headers), _headerPrefix) }
