@@ -81,14 +81,14 @@ namespace Autodesk.C4R.Model.Client.Logging
                     {
                         // Failures log at Error with the exception and successes at Information.
                         // The event id is always 0.
-                        _logger.Log(LogLevel.Error, (EventId) 0, eventData, caughtException.SourceException, (state, exception) => string.Join(", ", state));
+                        _logger.Log(LogLevel.Error, 0, eventData, caughtException.SourceException, (state, exception) => string.Join(", ", state));
                         // Rethrows the original exception with its stack, after logging, while
                         // still inside the scope.
                         caughtException.Throw();
                     }
                     else
                     {
-                        _logger.Log(LogLevel.Information, (EventId) 0, eventData, null, (state, exception) => string.Join(", ", state));
+                        _logger.Log(LogLevel.Information, 0, eventData, null, (state, exception) => string.Join(", ", state));
                     }
                 }
             }
